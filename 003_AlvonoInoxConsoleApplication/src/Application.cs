@@ -1,0 +1,32 @@
+using System;
+using System.Diagnostics;
+
+namespace Alvono.Inox.ConsoleApplication
+{
+    class Application
+    {
+        [STAThread]
+        private static void Main(string[] args)
+        {
+            // Show the service's trace output on the console.
+            Trace.Listeners.Add(new TextWriterTraceListener(Console.Out));
+
+
+            Console.WriteLine("Hit Enter to stop the service...");
+
+            Service service = new Service();
+            service.Start();
+
+            Boolean done = false;
+            do
+            {
+                // Enter yields a carriage return (0xD); any other typed characters are read and
+                // ignored.
+                done = (Console.Read() == 0xD);
+            }
+            while (!done);
+
+            service.Stop();
+        }
+    }
+}
