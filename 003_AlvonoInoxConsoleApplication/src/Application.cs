@@ -20,9 +20,9 @@ namespace Alvono.Inox.ConsoleApplication
             Boolean done = false;
             do
             {
-                // Enter yields a carriage return (0xD); any other typed characters are read and
-                // ignored.
-                done = (Console.Read() == 0xD);
+                // Enter yields a carriage return (0xD) on Windows and a line feed (0xA) under Mono
+                // on Linux; any other typed characters are read and ignored.
+                done = (Array.IndexOf(new int[] { 0xD, 0xA }, Console.Read()) >= 0);
             }
             while (!done);
 

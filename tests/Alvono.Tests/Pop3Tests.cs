@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using Alvono.Mail.Pop3;
+using Alvono.Inox;
 using Alvono.Net;
 using Xunit;
 
@@ -11,7 +12,7 @@ namespace Alvono.Tests
 	{
 		private static Pop3Protocol Connect( ScriptedPeer peer, string password = "secret" )
 		{
-			return new Pop3Protocol( new TestServer( peer.Port, "joe", password ), TimeSpan.Zero );
+			return new Pop3Protocol( new ServerSettings( "127.0.0.1", peer.Port, false, "joe", password ), TimeSpan.Zero );
 		}
 
 		[Fact]

@@ -93,6 +93,25 @@ namespace Alvono.Tests
 		}
 
 		/// <summary>
+		/// Waits up to ten seconds until the peer has read the line.
+		/// </summary>
+		public void WaitFor( string line, int times = 1 )
+		{
+			for( int i = 0; i < 100 && this.Count( line ) < times; i++ )
+			{
+				Thread.Sleep( 100 );
+			}
+		}
+
+		public int Count( string line )
+		{
+			lock( this.Received )
+			{
+				return this.Received.FindAll( received => received == line ).Count;
+			}
+		}
+
+		/// <summary>
 		/// A script that answers a known line by its reply and any other line by the fallback.
 		/// </summary>
 		public static Func<string, string> Answers( string fallback, params string[] lineThenReply )

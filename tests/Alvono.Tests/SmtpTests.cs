@@ -7,6 +7,7 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using Alvono.Mail.Smtp;
+using Alvono.Inox;
 using Alvono.Net;
 using Xunit;
 
@@ -49,7 +50,7 @@ namespace Alvono.Tests
 		{
 			using( ScriptedPeer peer = new ScriptedPeer( "220 localhost ESMTP", line => Answer( line, mechanisms ) ) )
 			{
-				SmtpProtocol smtp = new SmtpProtocol( new TestServer( peer.Port, "joe", "secret" ), TimeSpan.Zero );
+				SmtpProtocol smtp = new SmtpProtocol( new ServerSettings( "127.0.0.1", peer.Port, false, "joe", "secret" ), TimeSpan.Zero );
 				smtp.Open();
 				smtp.Close();
 				Assert.Equal( firstAuthLine, peer.Received[ 1 ] );
@@ -62,10 +63,10 @@ namespace Alvono.Tests
 		{
 			using( ScriptedPeer peer = new ScriptedPeer( "220 localhost ESMTP", line => Answer( line, "GSSAPI" ) ) )
 			{
-				SmtpProtocol anonymous = new SmtpProtocol( new TestServer( peer.Port, "", "" ), TimeSpan.Zero );
+				SmtpProtocol anonymous = new SmtpProtocol( new ServerSettings( "127.0.0.1", peer.Port, false, "", "" ), TimeSpan.Zero );
 				anonymous.Open();
 				anonymous.Close();
-				Assert.Throws<ProtocolException>( () => new SmtpProtocol( new TestServer( peer.Port, "joe", "secret" ), TimeSpan.Zero ).Open() );
+				Assert.Throws<ProtocolException>( () => new SmtpProtocol( new ServerSettings( "127.0.0.1", peer.Port, false, "joe", "secret" ), TimeSpan.Zero ).Open() );
 				Assert.DoesNotContain( peer.Received, line => line.StartsWith( "AUTH" ) );
 			}
 		}
@@ -75,7 +76,7 @@ namespace Alvono.Tests
 		{
 			using( ScriptedPeer peer = new ScriptedPeer( "220 localhost ESMTP", line => Answer( line, null ) ) )
 			{
-				SmtpProtocol smtp = new SmtpProtocol( new TestServer( peer.Port, "", "" ), TimeSpan.Zero );
+				SmtpProtocol smtp = new SmtpProtocol( new ServerSettings( "127.0.0.1", peer.Port, false, "", "" ), TimeSpan.Zero );
 				smtp.Open();
 				string reply = smtp.Send( "<ann@example.org>", "<bob@example.org>", new[] { "Received: from a by b" },
 					new MemoryStream( Encoding.ASCII.GetBytes( "Subject: hi\n\nbody\n" ) ) );
@@ -92,7 +93,7 @@ namespace Alvono.Tests
 			Func<string, string> refuseSenders = line => line.StartsWith( "MAIL FROM: <bob" ) ? "250 ok" : line.StartsWith( "MAIL" ) ? "553 no" : Answer( line, null );
 			using( ScriptedPeer peer = new ScriptedPeer( "220 localhost ESMTP", refuseSenders ) )
 			{
-				SmtpProtocol smtp = new SmtpProtocol( new TestServer( peer.Port, "", "" ), TimeSpan.Zero );
+				SmtpProtocol smtp = new SmtpProtocol( new ServerSettings( "127.0.0.1", peer.Port, false, "", "" ), TimeSpan.Zero );
 				smtp.Open();
 				smtp.Send( "<ann@example.org>", "<bob@example.org>", new string[ 0 ], new MemoryStream() );
 				Assert.Equal( new[] { "MAIL FROM: <ann@example.org>", "MAIL FROM: <>", "MAIL FROM: <bob@example.org>", "RCPT TO: <bob@example.org>" }, peer.Received.GetRange( 1, 4 ) );
@@ -113,7 +114,7 @@ namespace Alvono.Tests
 			{
 				using( ScriptedPeer peer = new ScriptedPeer( "220 localhost ESMTP", line => Answer( line, "PLAIN" ), certificate ) )
 				{
-					SmtpProtocol smtp = new SmtpProtocol( new TestServer( peer.Port, "joe", "secret", true ), TimeSpan.Zero );
+					SmtpProtocol smtp = new SmtpProtocol( new ServerSettings( "127.0.0.1", peer.Port, true, "joe", "secret" ), TimeSpan.Zero );
 					smtp.Open();
 					smtp.Close();
 					Assert.Equal( "smtps", smtp.Name );
