@@ -488,8 +488,12 @@ namespace Alvono.Inox.AdministrationApplication
 		private void OpenWebPage(string url)
 		{
 			// The browser is started before the link text is set, so a failed start leaves the
-			// previous link text in place.
-			System.Diagnostics.Process.Start(url);
+			// previous link text in place. Mono on Linux does not hand a URL on to xdg-open
+			// itself, so xdg-open is started directly there.
+			if (Environment.OSVersion.Platform == PlatformID.Unix)
+				System.Diagnostics.Process.Start("xdg-open", url);
+			else
+				System.Diagnostics.Process.Start(url);
 			webPageLink.Text = url;
 		}
 

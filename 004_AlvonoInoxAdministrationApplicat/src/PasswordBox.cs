@@ -12,6 +12,12 @@ namespace Alvono.Inox.AdministrationApplication
 
 		private const int ES_PASSWORD = 0x20;
 
+		public PasswordBox()
+		{
+			// Mono ignores the password style, so the system's mask character is asked for too.
+			UseSystemPasswordChar = true;
+		}
+
 		protected override CreateParams CreateParams
 		{
 			get
