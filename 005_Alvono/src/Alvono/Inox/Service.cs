@@ -97,9 +97,9 @@ namespace Alvono.Inox
 		private void Forward( Mailbox mailbox )
 		{
 			Pop3Protocol pop3 = new Pop3Protocol( mailbox.Pop3, this.settings.CommandDelay );
-			pop3.Open();
 			try
 			{
+				pop3.Open();
 				int count = pop3.Count;
 				Trace.WriteLine( string.Format( "{0}: {1} message(s).", pop3, count ) );
 				if( count == 0 )
