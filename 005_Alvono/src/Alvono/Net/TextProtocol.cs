@@ -104,7 +104,7 @@ namespace Alvono.Net
 		public void Execute( ICommand command )
 		{
 			TimeSpan wait = this.lastCommandTime + this.commandDelay - DateTime.Now;
-			if( this.lastCommandTime != DateTime.MinValue && wait > TimeSpan.Zero )
+			if( wait > TimeSpan.Zero )
 			{
 				Thread.Sleep( wait );
 			}
