@@ -34,7 +34,7 @@ namespace Alvono.Inox.AdministrationApplication
 
 			Directory.CreateDirectory(Path.GetDirectoryName(path));
 			File.Copy(fileName, path, true);
-			details = new License(path);
+			details = license;
 		}
 
 		/// <summary>
