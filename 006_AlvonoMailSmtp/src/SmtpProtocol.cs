@@ -103,10 +103,12 @@ namespace Alvono.Mail.Smtp
 
 			StreamReader	reader	= new StreamReader(messageData, Encoding);
 
-			// Each line is written with the writer's line ending, whatever the source used.
+			// Each line is written with the writer's line ending, whatever the source used; a
+			// leading dot is doubled so that the server does not take the line for the end.
 			while (reader.Peek() >= 0)
 			{
-				writer.WriteLine(reader.ReadLine());
+				string	line	= reader.ReadLine();
+				writer.WriteLine(line.StartsWith(".") ? "." + line : line);
 				OnReportActivity();
 			}
 			

@@ -31,7 +31,7 @@ namespace Alvono.Tests
 
 				MemoryStream storage = new MemoryStream();
 				pop3.GetMessageData( 1 ).Save( storage );
-				Assert.Equal( "Subject: hi\n\n..dot\n", Encoding.ASCII.GetString( storage.ToArray() ).Replace( "\r", "" ) );
+				Assert.Equal( "Subject: hi\n\n.dot\n", Encoding.ASCII.GetString( storage.ToArray() ).Replace( "\r", "" ) );
 
 				pop3.GetMessageData( 1 ).Delete();
 				pop3.KeepAlive();

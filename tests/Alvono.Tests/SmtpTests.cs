@@ -79,11 +79,11 @@ namespace Alvono.Tests
 				SmtpProtocol smtp = new SmtpProtocol( new ServerSettings( "127.0.0.1", peer.Port, false, "", "" ), TimeSpan.Zero );
 				smtp.Open();
 				string reply = smtp.Send( "<ann@example.org>", "<bob@example.org>", new[] { "Received: from a by b" },
-					new MemoryStream( Encoding.ASCII.GetBytes( "Subject: hi\n\nbody\n" ) ) );
+					new MemoryStream( Encoding.ASCII.GetBytes( "Subject: hi\n\n.body\n" ) ) );
 				smtp.Close();
 				Assert.Equal( "2.0.0 Ok: queued as 4711", reply );
 				Assert.Equal( new[] { "MAIL FROM: <ann@example.org>", "RCPT TO: <bob@example.org>", "DATA",
-					"Received: from a by b", "Subject: hi", "", "body", ".", "QUIT" }, peer.Received.GetRange( 1, 9 ) );
+					"Received: from a by b", "Subject: hi", "", "..body", ".", "QUIT" }, peer.Received.GetRange( 1, 9 ) );
 			}
 		}
 

@@ -27,7 +27,13 @@ namespace Alvono.Mail.Pop3.Commands
                     return;
                 }
 
-                // Each line is written with the writer's own line ending.
+                // The server doubles a line's leading dot; one is removed before the line is
+                // written, with the writer's own line ending.
+                if( line.StartsWith( EndOfResponse ) )
+                {
+                    line = line.Substring( 1 );
+                }
+
                 this.writer.WriteLine( line );
             }
         }
