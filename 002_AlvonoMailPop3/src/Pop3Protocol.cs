@@ -125,11 +125,17 @@ namespace Alvono.Mail.Pop3
         public override void Close()
         {
             // QUIT is sent only on a live connection, so calling Close twice or before Open does
-            // nothing.
+            // nothing; the connection is released even when QUIT fails.
             if( this.Active )
             {
-                this.Execute( new Quit( this ) );
-                base.Close();
+                try
+                {
+                    this.Execute( new Quit( this ) );
+                }
+                finally
+                {
+                    base.Close();
+                }
             }
         }
 

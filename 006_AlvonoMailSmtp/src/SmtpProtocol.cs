@@ -65,8 +65,14 @@ namespace Alvono.Mail.Smtp
 
 		public override void Close()
 		{
-			Execute(new Quit(this));
-			base.Close ();
+			try
+			{
+				Execute(new Quit(this));
+			}
+			finally
+			{
+				base.Close ();
+			}
 		}
 		
 		/// <summary>
