@@ -14,9 +14,9 @@ namespace Alvono.Mail.Smtp
 		public SmtpResponseLine(string value)
 		{
 			this.value	= value;
-			// Throws if the line is shorter than four characters or does not start with digits.
+			// Throws if the line does not start with three digits; a bare code has no text.
 			code		= int.Parse(value.Substring(0, CodeLength));
-			text		= value.Substring(CodeLength + 1).Trim();
+			text		= (value.Length > CodeLength) ? value.Substring(CodeLength + 1).Trim() : string.Empty;
 			// Fields split on single spaces, so the first field is the keyword and the rest are
 			// its arguments.
 			fields		= text.Split(' ');

@@ -21,7 +21,7 @@ namespace Alvono.Mail.Smtp.Commands
 		{
 			// A reply is still coming while none has arrived or the last line has a hyphen after
 			// the three-digit code, as in "250-AUTH PLAIN".
-			get	{return Response.Length == 0 || Response[Response.Length - 1].Substring(ResponseCodeLength, 1) == "-";}
+			get	{return Response.Length == 0 || (Response[Response.Length - 1].Length > ResponseCodeLength && Response[Response.Length - 1][ResponseCodeLength] == '-');}
 		}
 
 		public override void OnExecuted()
