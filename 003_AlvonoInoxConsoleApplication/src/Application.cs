@@ -21,8 +21,9 @@ namespace Alvono.Inox.ConsoleApplication
             do
             {
                 // Enter yields a carriage return (0xD) on Windows and a line feed (0xA) under Mono
-                // on Linux; any other typed characters are read and ignored.
-                done = (Array.IndexOf(new int[] { 0xD, 0xA }, Console.Read()) >= 0);
+                // on Linux, and the end of input gives -1; any other typed characters are read and
+                // ignored.
+                done = (Array.IndexOf(new int[] { 0xD, 0xA, -1 }, Console.Read()) >= 0);
             }
             while (!done);
 
